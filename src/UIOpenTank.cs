@@ -41,6 +41,7 @@ public class UIOpenTank :MonoBehaviour
 
         this.tankname.text = TankData.Instance.TankName(_tank);
 
+        showTankName = string.Empty;
         switch (_tank)
         {
             case EnumData.HeroTank.HuiXiong:

@@ -81,7 +81,7 @@ public class UIOver : MonoBehaviour
                 {
                     Global.Instance.UnLockLevel++;
                     // 本次得分  * 总得分加成
-                    Global.Instance.UserScore += Global.Instance.CurScores * (1 + Global.Instance.TankLevelForCheck / 100);
+                    Global.Instance.UserScore += (int)(Global.Instance.CurScores * (1 + Global.Instance.TankLevelForCheck / 100f));
                 }
                 // Winning level 14 grants TianQi at level 1 if not owned.
                 if (Global.Instance.CurCheckedLevel == 14 && Global.Instance.GetTankLevel(EnumData.HeroTank.TianQi) == 0)
@@ -191,7 +191,7 @@ public class UIOver : MonoBehaviour
     private void RefreshData()
     {
         // 本次得分 * 总得分加成
-        scoreAmount = Global.Instance.CurScores * (1 + Global.Instance.TankLevelForCheck / 100);
+        scoreAmount = (int)(Global.Instance.CurScores * (1 + Global.Instance.TankLevelForCheck / 100f));
         // Wish bonuses add 5, 10 or 20 percent on top of the tank level bonus; GoldDouble doubles
         // the whole amount. E.g. 100 gold, tank level 10, ATK10 gives 120.
         if (Global.Instance.WishGod == EnumData.Wish.ATK5.ToString())

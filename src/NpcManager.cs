@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class NpcManager : MonoBehaviour
+{
+    // The enemies left in the round.
+    public static int NpcTotalCount;
+}
