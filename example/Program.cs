@@ -80,12 +80,7 @@ public static class Program
         Run(2);
         Show("2 s later", "start jingle playing: " + GameObject.Find("UI Root/GameStart").GetComponent<AudioSource>().isPlaying);
 
-        // What the battle scene would set up.
-        new GameObject("Hero").AddComponent<Hero>().Hp = 100;
-        new GameObject("Home").AddComponent<Home>().Hp = 100;
-        NpcManager.NpcTotalCount = 20;
-        global.GameingA = true;
-        Ui.gameGUI.SetActive(true);
+        EnterBattle();
         Show("5. Battle");
         Tap("UI Root/Camera/Panel_GameMenu/ButtonPause");
         Show("Pause button", "paused: " + global.GamePause);
@@ -185,13 +180,19 @@ public static class Program
         root.SetActive(true);
     }
 
-    // Opens the prop panel, starts level CurCheckedLevel, and sets up what the battle scene would.
+    // Opens the prop panel, starts level CurCheckedLevel and enters its battle.
     public static void StartBattle()
     {
         Ui.levelSelectGUI.SetActive(false);
         Ui.propGUI.SetActive(true);
         Ui.gameObject.SendMessage("OnPropStartCallback");
         Run(2.5f);
+        EnterBattle();
+    }
+
+    // What the battle scene would set up.
+    private static void EnterBattle()
+    {
         new GameObject("Hero").AddComponent<Hero>().Hp = 100;
         new GameObject("Home").AddComponent<Home>().Hp = 100;
         NpcManager.NpcTotalCount = 20;
