@@ -413,17 +413,16 @@ namespace UnityEngine
                 if (loading.isDone)
                 {
                     Load(loading.level, null);
-                    loading = null;
                 }
             }
             if (pendingName != null)
             {
                 Load(-1, pendingName);
-                pendingName = null;
             }
         }
 
-        // Destroys every root object not kept by DontDestroyOnLoad, and its children.
+        // Destroys every root object not kept by DontDestroyOnLoad, and its children; nothing stays
+        // pending.
         internal static void Load(int index, string name)
         {
             loadedLevel = index;
