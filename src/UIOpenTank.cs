@@ -14,7 +14,7 @@ public class UIOpenTank :MonoBehaviour
     string huanyingName = "KT_T90";//幻影
     string hejinName = "TK_hejin";//合金
     string feijiName = "TK_feiji";//飞机
-    string xiongmaoName = "TK_gangtiexia";//钢铁侠
+    string gangtiexiaName = "TK_gangtiexia";//钢铁侠
 
     string showTankName = string.Empty;
 
@@ -60,7 +60,7 @@ public class UIOpenTank :MonoBehaviour
                 showTankName = feijiName;
                 break;
             case EnumData.HeroTank.GangTieXia:
-                showTankName = xiongmaoName;
+                showTankName = gangtiexiaName;
                 break;
         }
         for (int i = 0; i < tanks.Length; i++)
