@@ -19,7 +19,7 @@ public class UIMove : MonoBehaviour {
 
     public UILabel levelName;
 
-    private int curLevelAltas = 0;
+    private int curPage = 0;
 
     public GameObject buttonLeft;
     public GameObject buttonRight;
@@ -44,19 +44,19 @@ public class UIMove : MonoBehaviour {
         // page 1, otherwise page 2. Page 3 is never opened directly.
         if (Global.Instance.UnLockLevel < 15)
         {
-            curLevelAltas = 0;
+            curPage = 0;
             myTransform.localPosition = new Vector3(0f, myTransform.localPosition.y, myTransform.localPosition.z);
             targetPoint = myTransform.localPosition;
         }
         else if (Global.Instance.UnLockLevel < 30)
         {
-            curLevelAltas = 1;
+            curPage = 1;
             myTransform.localPosition = new Vector3(-600, myTransform.localPosition.y, myTransform.localPosition.z);
             targetPoint = myTransform.localPosition;
         }
         else
         {
-            curLevelAltas = 2;
+            curPage = 2;
             myTransform.localPosition = new Vector3(-1200, myTransform.localPosition.y, myTransform.localPosition.z);
             targetPoint = myTransform.localPosition;
         }
@@ -64,7 +64,7 @@ public class UIMove : MonoBehaviour {
         // PointReset sets the same dots as the switch below; the switch adds the arrow button
         // states.
         PointReset();
-        switch (curLevelAltas)
+        switch (curPage)
         {
             case 0:
                 point01.spriteName = "choose_2";
@@ -114,7 +114,7 @@ public class UIMove : MonoBehaviour {
             // clears it. Drags under 0.5 units in x still latch without moving.
             if (_delta.x > 0.5f)
             {
-                if (curLevelAltas != 0)
+                if (curPage != 0)
                 {
                     LeftMove();
                 }
@@ -152,11 +152,11 @@ public class UIMove : MonoBehaviour {
 
     private void RightMove()
     {
-        if (curLevelAltas == 3)
+        if (curPage == 3)
         {
             return;
         }
-        curLevelAltas++;
+        curPage++;
 
         // Target shifts by a fixed 600 from the previous target, not from the current position, so
         // rapid turns stack correctly.
@@ -164,7 +164,7 @@ public class UIMove : MonoBehaviour {
 
         // The last page shows the question-mark placeholder in place of level info; LeftMove swaps
         // it back.
-        if (curLevelAltas == 3)
+        if (curPage == 3)
         {
             NGUITools.SetActive(this.buttonRight, false);
 
@@ -180,7 +180,7 @@ public class UIMove : MonoBehaviour {
     }
     private void LeftMove()
     {
-        if (curLevelAltas == 0)
+        if (curPage == 0)
         {
             return;
         }
@@ -191,10 +191,10 @@ public class UIMove : MonoBehaviour {
             this.levelINfo.SetActive(true);
         }
 
-        curLevelAltas--;
+        curPage--;
         targetPoint = new Vector3(this.targetPoint.x + 600f, this.targetPoint.y, this.targetPoint.z);
 
-        if (curLevelAltas == 0)
+        if (curPage == 0)
         {
             NGUITools.SetActive(this.buttonLeft, false);
         }
@@ -208,7 +208,7 @@ public class UIMove : MonoBehaviour {
 
     private void PointReset()
     {
-        switch(curLevelAltas)
+        switch(curPage)
         {
             case 0:
                 point01.spriteName = "choose_2";
