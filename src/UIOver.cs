@@ -127,7 +127,7 @@ public class UIOver : MonoBehaviour
                     up.SetActive(true);
                     // On a loss nothing counts up, so the continue button appears after a fixed
                     // 0.8 seconds.
-                    Invoke("RefreshConutiueButton", 0.8f);
+                    Invoke("RefreshContinueButton", 0.8f);
 
                     title.spriteName = "lose";
 
@@ -285,9 +285,9 @@ public class UIOver : MonoBehaviour
     {
         refreshGold = false;
         goldLabel.text = goldAmount.ToString();
-        Invoke("RefreshDimondOver", 0.8f);
+        Invoke("RefreshDiamondOver", 0.8f);
     }
-    private void RefreshDimondOver()
+    private void RefreshDiamondOver()
     {
         diamondLabel.gameObject.SetActive(true);
         diamodIco.transform.localScale = new Vector3(2, 2, 2);
@@ -297,9 +297,9 @@ public class UIOver : MonoBehaviour
                                                                     "easeType", iTween.EaseType.easeInBack
                                                                     ));
 
-        Invoke("RefreshConutiueButton", 0.8f);
+        Invoke("RefreshContinueButton", 0.8f);
     }
-    private void RefreshConutiueButton()
+    private void RefreshContinueButton()
     {
         down.SetActive(true);
     }
