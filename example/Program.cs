@@ -196,7 +196,7 @@ public static class Program
         new GameObject("Hero").AddComponent<Hero>().Hp = 100;
         new GameObject("Home").AddComponent<Home>().Hp = 100;
         NpcManager.NpcTotalCount = 20;
-        Global.Instance.GameingA = true;
+        Global.Instance.Gaming = true;
         Ui.gameGUI.SetActive(true);
     }
 

@@ -11,7 +11,7 @@ public class Global : MonoBehaviour
 
     public bool GameOver;
     public bool GameDie;
-    public bool GameingA;
+    public bool Gaming;
     public bool GamePause;
     public bool SuperTank;
     public bool DoubleGold;

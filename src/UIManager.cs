@@ -164,12 +164,12 @@ public class UIManager : MonoBehaviour
             }
         }
 
-        // GameOver is a one-shot flag consumed here; it is cleared before the GameingA check so a
+        // GameOver is a one-shot flag consumed here; it is cleared before the Gaming check so a
         // late flag after leaving play is dropped, not held.
         if (Global.Instance.GameOver)
         {
             Global.Instance.GameOver = false;
-            if (!Global.Instance.GameingA)
+            if (!Global.Instance.Gaming)
             {
                 return;
             }
@@ -193,7 +193,7 @@ public class UIManager : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (Global.Instance.GameingA)
+            if (Global.Instance.Gaming)
             {
                 // Escape pauses only while the hero is alive; Hp of exactly 0 passes here but
                 // OnGamePauseCallback still refuses it because it needs Hp above 0.
@@ -216,7 +216,7 @@ public class UIManager : MonoBehaviour
     }
     private void GameOver()
     {
-        Global.Instance.GameingA = false;
+        Global.Instance.Gaming = false;
         Global.Instance.GamePause = true;
         NGUITools.SetActive(UIManager.Instance.overGUI, true);
         NGUITools.SetActive(UIManager.Instance.gameGUI, false);
@@ -249,7 +249,7 @@ public class UIManager : MonoBehaviour
     {
         // Pause is allowed only mid-round with enemies left, the hero and the home base alive and
         // the revive panel closed; otherwise the press does nothing.
-        if (Global.Instance.GameingA && NpcManager.NpcTotalCount != 0 && Hero.Instance.Hp > 0 && !this.reviveGUI.activeSelf)
+        if (Global.Instance.Gaming && NpcManager.NpcTotalCount != 0 && Hero.Instance.Hp > 0 && !this.reviveGUI.activeSelf)
         {
             if (Home.Instance != null && Home.Instance.Hp <= 0)
             {
@@ -258,16 +258,16 @@ public class UIManager : MonoBehaviour
         NGUITools.SetActive(UIManager.Instance.gameGUI, false);
         NGUITools.SetActive(UIManager.Instance.pauseGUI, true);
         Global.Instance.GamePause = true;
-        // GameingA is cleared while paused, so Update's game-over and Escape handling treat the
+        // Gaming is cleared while paused, so Update's game-over and Escape handling treat the
         // game as not running until Continue sets it again.
-        Global.Instance.GameingA = false;
+        Global.Instance.Gaming = false;
     }
     }
     private void OnPauseContinueCallback(GameObject _button)
     {
         NGUITools.SetActive(UIManager.Instance.pauseGUI, false);
         NGUITools.SetActive(UIManager.Instance.gameGUI, true);
-        Global.Instance.GameingA = true;
+        Global.Instance.Gaming = true;
         Global.Instance.GamePause = false;
     }
     private void OnPauseQuitCallback(GameObject _button)

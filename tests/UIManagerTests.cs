@@ -54,11 +54,11 @@ public class UIManagerTests : SceneTest
         Program.StartBattle();
         Program.Tap(PauseButton);
         Assert.True(ui.pauseGUI.activeSelf && !ui.gameGUI.activeSelf);
-        Assert.True(g.GamePause && !g.GameingA);
+        Assert.True(g.GamePause && !g.Gaming);
 
         Program.Tap(ContinueButton);
         Assert.True(ui.gameGUI.activeSelf && !ui.pauseGUI.activeSelf);
-        Assert.True(g.GameingA && !g.GamePause);
+        Assert.True(g.Gaming && !g.GamePause);
 
         g.BuyedTieQiao = 1;
         g.WishGod = EnumData.Wish.ATK5.ToString();
@@ -102,7 +102,7 @@ public class UIManagerTests : SceneTest
         }
         Program.Tap(PauseButton);
         Assert.False(ui.pauseGUI.activeSelf);
-        Assert.True(g.GameingA && !g.GamePause);
+        Assert.True(g.Gaming && !g.GamePause);
     }
 
     [Theory]
@@ -121,7 +121,7 @@ public class UIManagerTests : SceneTest
 
         Program.Run(0.0625f);
         Assert.True(ui.overGUI.activeSelf && !ui.gameGUI.activeSelf);
-        Assert.True(g.GamePause && !g.GameingA && !g.SuperTank);
+        Assert.True(g.GamePause && !g.Gaming && !g.SuperTank);
     }
 
     [Fact]
